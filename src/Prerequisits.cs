@@ -22,7 +22,7 @@ namespace Launcher.Functions
             string path = Path.Combine(path1, path2);
             // An existing file is never replaced; the embedded origins bytes are written only when
             // the file is absent.
-            if (!File.Exists(path)) { File.WriteAllBytes(path, setupfiles.origins); }
+            if (!File.Exists(path)) { Directory.CreateDirectory(path1); File.WriteAllBytes(path, setupfiles.origins); }
         }
         internal static void CheckConnect()
         {

@@ -58,4 +58,15 @@ public class PrerequisitsTests
         using var icons = new ZipArchive(new MemoryStream(setupfiles.icons));
         Assert.All(icons.Entries, e => Assert.False(Path.Exists(Path.Combine(folder, e.FullName))));
     }
+
+    [Fact]
+    public void CheckCreatesAGameFolderThatDoesNotExistYet()
+    {
+        string folder = Path.Combine(NewGameFolder(false, false), "game");
+        launcher.Default.Directory = folder;
+
+        Prerequisits.Check();
+
+        Assert.Equal(setupfiles.origins, File.ReadAllBytes(Path.Combine(folder, launcher.Default.FileName)));
+    }
 }
