@@ -17,12 +17,11 @@ namespace Launcher.Functions
         internal static void CheckGameLibrary()
         {
             if (launcher.Default.Directory == string.Empty) { return; }
-            string path1 = launcher.Default.Directory;
-            string path2 = launcher.Default.FileName;
-            string path = Path.Combine(path1, path2);
+            string gameFolder = launcher.Default.Directory;
+            string path = Path.Combine(gameFolder, launcher.Default.FileName);
             // An existing file is never replaced; the embedded origins bytes are written only when
             // the file is absent.
-            if (!File.Exists(path)) { Directory.CreateDirectory(path1); File.WriteAllBytes(path, setupfiles.origins); }
+            if (!File.Exists(path)) { Directory.CreateDirectory(gameFolder); File.WriteAllBytes(path, setupfiles.origins); }
         }
         internal static void CheckConnect()
         {
