@@ -33,15 +33,15 @@ namespace Launcher.Functions
         internal static void CheckPatch()
         {
             if (CtxSignlib.Functions.Null(launcher.Default.Directory)) return;
-            string tempFolder = launcher.Default.Directory;
-            if (!Directory.Exists(tempFolder))
+            string gameFolder = launcher.Default.Directory;
+            if (!Directory.Exists(gameFolder))
             {
-                Directory.CreateDirectory(tempFolder);
+                Directory.CreateDirectory(gameFolder);
             }
-            string currentDir = Path.GetFullPath(tempFolder);
+            string gameRoot = Path.GetFullPath(gameFolder);
             // The trailing separator makes the StartsWith containment test exact: without it, a
             // folder C:\Game would also accept C:\GameX\file.
-            if (!currentDir.EndsWith(Path.DirectorySeparatorChar)) currentDir += Path.DirectorySeparatorChar;
+            if (!gameRoot.EndsWith(Path.DirectorySeparatorChar)) gameRoot += Path.DirectorySeparatorChar;
             string backupZipPath = Path.Combine(AppContext.BaseDirectory, "livebackup.zip");
             // The old backup is removed first because FileMode.CreateNew below throws if the file
             // already exists, so each run keeps only the latest backup.
@@ -64,11 +64,11 @@ namespace Launcher.Functions
                 // discarding the folder for a rooted path.
                 string relativePath = NormalizeZipEntryName(entry.FullName);
                 if (CtxSignlib.Functions.Null(relativePath)) continue;
-                string destinationPath = Path.GetFullPath(Path.Combine(currentDir, relativePath));
+                string destinationPath = Path.GetFullPath(Path.Combine(gameRoot, relativePath));
 
                 // A throw here leaves earlier entries already extracted; the using declarations
                 // still close the backup archive with whatever it holds.
-                if (!destinationPath.StartsWith(currentDir, StringComparison.OrdinalIgnoreCase))
+                if (!destinationPath.StartsWith(gameRoot, StringComparison.OrdinalIgnoreCase))
                     throw new InvalidOperationException("Invalid zip entry path: " + entry.FullName);
 
                 if (IsZipDirectory(entry))
@@ -98,20 +98,20 @@ namespace Launcher.Functions
         internal static void InstallOldIcons()
         {
             if (launcher.Default.Directory == string.Empty) return;
-            string tempFolder = launcher.Default.Directory;
+            string gameFolder = launcher.Default.Directory;
 
-            if (!Directory.Exists(tempFolder))
+            if (!Directory.Exists(gameFolder))
             {
-                Directory.CreateDirectory(tempFolder);
+                Directory.CreateDirectory(gameFolder);
             }
             using var stream = new MemoryStream(setupfiles.icons);
             using var archive = new ZipArchive(stream, ZipArchiveMode.Read);
-            string currentDir = Path.GetFullPath(tempFolder);
+            string gameRoot = Path.GetFullPath(gameFolder);
             foreach (ZipArchiveEntry entry in archive.Entries)
             {
                 if (CtxSignlib.Functions.Null(entry.FullName)) continue;
-                string destinationPath = Path.GetFullPath(Path.Combine(currentDir, entry.FullName));
-                if (!destinationPath.StartsWith(currentDir, StringComparison.OrdinalIgnoreCase))
+                string destinationPath = Path.GetFullPath(Path.Combine(gameRoot, entry.FullName));
+                if (!destinationPath.StartsWith(gameRoot, StringComparison.OrdinalIgnoreCase))
                     throw new InvalidOperationException("Invalid zip entry path: " + entry.FullName);
                 // A name ending in either slash is a folder entry and only creates the folder.
                 if (entry.FullName.EndsWith("/", StringComparison.Ordinal) || entry.FullName.EndsWith("\\", StringComparison.Ordinal))
